@@ -9,8 +9,8 @@ public class GlitchBullet : MonoBehaviour
     private Rigidbody rb;
     public int glitchForce = 10;
 
-    // Start is called before the first frame update
-    void Start()
+    // Awake runs on Instantiate, before a gun calls Push.
+    void Awake()
     {
         rb = GetComponent<Rigidbody>();
     }
