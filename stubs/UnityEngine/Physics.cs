@@ -38,16 +38,13 @@ namespace UnityEngine
         public Vector3 center { get; set; }
         public Vector3 size { get; set; } = new Vector3(1, 1, 1);
 
-        internal Vector3 Min => transform.TransformPoint(center) - Half;
-        internal Vector3 Max => transform.TransformPoint(center) + Half;
-
-        Vector3 Half
+        // The box's lowest and highest corners in the world.
+        internal (Vector3 min, Vector3 max) Bounds()
         {
-            get
-            {
-                Vector3 s = Transform.Scale(size, transform.lossyScale);
-                return new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z)) / 2;
-            }
+            Vector3 middle = transform.TransformPoint(center);
+            Vector3 s = Transform.Scale(size, transform.lossyScale);
+            Vector3 half = new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z)) / 2;
+            return (middle - half, middle + half);
         }
     }
 
@@ -84,16 +81,19 @@ namespace UnityEngine
         // detects collisions.
         static List<(BoxCollider, Vector3, Vector3)> Boxes()
         {
-            return Engine.scene.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<BoxCollider>())
-                .Where(c => c.enabled && (c.GetComponentInParent<Rigidbody>()?.detectCollisions ?? true))
-                .Select(c => (c, c.Min, c.Max)).ToList();
+            return Engine.Active<BoxCollider>().Where(c => c.enabled && (c.GetComponentInParent<Rigidbody>()?.detectCollisions ?? true))
+                .Select(c =>
+                {
+                    var (min, max) = c.Bounds();
+                    return (c, min, max);
+                }).ToList();
         }
 
         // Moves the bodies, then sends OnTriggerEnter, OnTriggerStay or OnCollisionEnter to both
         // sides of each overlapping pair.
         internal static void Step()
         {
-            foreach (Rigidbody body in Engine.scene.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<Rigidbody>()).ToList())
+            foreach (Rigidbody body in Engine.Active<Rigidbody>().ToList())
             {
                 if (body.isKinematic) continue;
                 if (body.useGravity) body.velocity += gravity * Time.deltaTime;
