@@ -67,7 +67,7 @@ public static class Scenes
         manager.glichText = new GameObject("Glitch").AddComponent<Text>();
         manager.gameover = Panel("GameOver");
         manager.gamewin = Panel("GameWin");
-        // Past 80% of its rooms Generate can loop for ever; 5 rooms never get there.
+        // Past 80% of its rooms Generate may stop short when no cell fits; 5 rooms never get there.
         SpawnBuilder builder = gameManager.AddComponent<SpawnBuilder>();
         builder.arraySide = 5;
         builder.numberOfRooms = 5;

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -38,13 +39,14 @@ public class House : Glitchable
 
     private MeshRenderer meshRenderer;
     private bool isDangerous;
-    private string boolGName;
+    private Queue<string> boolGNames;
     private float curDanTime;
 
     // Start is called before the first frame update
     void Start()
     {
-        sourceRotation = new Quaternion(0, 0, 0, 0);
+        sourceRotation = Quaternion.identity;
+        boolGNames = new Queue<string>();
         sourceScale = transform.localScale;
         // Both prefab arrays need at least one entry, or this indexing throws on start.
         reObject = replacementObjects[Random.Range(0, replacementObjects.Length)];
@@ -175,9 +177,9 @@ public class House : Glitchable
 
     private void Rotation(int force)
     {
-        boolGName = "rotation";
-        // The flag is switched on one second later by PreBoolOn, which reads boolGName only when
-        // it fires.
+        boolGNames.Enqueue("rotation");
+        // The flag is switched on one second later by PreBoolOn, which takes the queued names in
+        // order.
         Invoke("PreBoolOn", 1f);
         // Integer division: forces below 20 give a zero range, so the pivot is the house itself.
         // Force 45 lets the pivot move up to 2 units sideways and 1 unit vertically.
@@ -189,7 +191,7 @@ public class House : Glitchable
 
     private void Quake(int force)
     {
-        boolGName = "quake";
+        boolGNames.Enqueue("quake");
         Invoke("PreBoolOn", 1f);
         float forcePower = force / 10;
         position1 = transform.position;
@@ -204,7 +206,7 @@ public class House : Glitchable
         // Forces of 7 or less only set the target scale; no stretch is scheduled by this call.
         if (force > 7)
         {
-            boolGName = "stretch";
+            boolGNames.Enqueue("stretch");
             Invoke("PreBoolOn", 1f);
         }
         float forcePower = force;
@@ -218,13 +220,13 @@ public class House : Glitchable
 
     private void Change(int force)
     {
-        boolGName = "change";
+        boolGNames.Enqueue("change");
         Invoke("PreBoolOn", 1f);
     }
 
     private void DarkChange(int force)
     {
-        boolGName = "darkChange";
+        boolGNames.Enqueue("darkChange");
         Invoke("PreBoolOn", 1f);
         // The dark prefab is re-picked on every call. An empty array leaves it null.
         if (darkObjects.Length != 0) darkObject = darkObjects[Random.Range(0, darkObjects.Length)];
@@ -237,7 +239,7 @@ public class House : Glitchable
 
     private void PreBoolOn()
     {
-        BoolOn(boolGName);
+        BoolOn(boolGNames.Dequeue());
     }
 
     private void BoolOn(string boolName, float delayTime = 1f)

@@ -98,19 +98,23 @@ public class SpawnBuilder : MonoBehaviour
         // The centre is seeded first. Side 15 seeds (7,7).
         array[arrSide / 2, arrSide / 2] = gValue;
         int errorCount = 0;
+        int missCount = 0;
 
         while (roomCount < numOfRooms)
         {
             int index0 = Random.Range(0, array.GetLength(0));
             int index1 = Random.Range(0, array.GetLength(1));
 
-            // Only picks that pass the neighbour test but land on a filled cell count here. After
-            // 66 in a row, the partial array is returned.
-            if (errorCount >= 66)
+            // Since the last room, errorCount counts picks that pass the neighbour test but land on
+            // a filled cell, and missCount every pick, so no free cell fitting the rule ends the
+            // loop too. After 66 of the first or 66 a cell of the second, the partial array is
+            // returned.
+            if (errorCount >= 66 || missCount >= 66 * array.Length)
             {
                 Debug.LogWarning("Generation stopped!");
                 return array;
             }
+            missCount++;
 
             if (roomCount <= numOfRooms * 0.8)
             {
@@ -121,6 +125,7 @@ public class SpawnBuilder : MonoBehaviour
                         array[index0, index1] = gValue;
                         roomCount += 1;
                         errorCount = 0;
+                        missCount = 0;
                     }
                     else
                     {
@@ -137,6 +142,7 @@ public class SpawnBuilder : MonoBehaviour
                         array[index0, index1] = gValue;
                         roomCount += 1;
                         errorCount = 0;
+                        missCount = 0;
                     }
                     else
                     {

@@ -54,15 +54,15 @@ public class SpawnRotator : MonoBehaviour
     private bool CheckUniversal(Vector3 direction)
     {
         // Only hits within 13 units count.
-        if (Physics.Raycast(transform.position, transform.TransformDirection(direction), out RaycastHit hit, 13f)) return true;
+        if (Physics.Raycast(transform.position, direction, out RaycastHit hit, 13f)) return true;
         return false;
     }
 
     private bool Check(Vector3 direction)
     {
-        if (Physics.Raycast(transform.position, transform.TransformDirection(direction), out RaycastHit hit, 13f))
+        if (Physics.Raycast(transform.position, direction, out RaycastHit hit, 13f))
         {
-            Debug.DrawRay(transform.position, transform.TransformDirection(direction) * (hit.distance), Color.red);
+            Debug.DrawRay(transform.position, direction * (hit.distance), Color.red);
             // Only the first hit counts. Any non-rotator in the way gives false, even with a
             // matching rotator behind it.
             if (hit.transform.gameObject.GetComponent<SpawnRotator>())
@@ -75,7 +75,7 @@ public class SpawnRotator : MonoBehaviour
         }
         else
         {
-            Debug.DrawRay(transform.position, transform.TransformDirection(direction) * 15, Color.blue);
+            Debug.DrawRay(transform.position, direction * 15, Color.blue);
             return false;
         }
     }

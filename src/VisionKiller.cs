@@ -16,7 +16,7 @@ public class VisionKiller : MonoBehaviour
     void Start()
     {
 
-        InvokeRepeating(nameof(Timer), 0, 1);
+        InvokeRepeating(nameof(Timer), 1, 1);
     }
     void OnBecameInvisible()
     {

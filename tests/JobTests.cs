@@ -309,12 +309,12 @@ public class JobTests
         Assert.True(shot != null);
         Play.Seconds(0.2f);
         Assert.True(shot == null);
-        Play.Seconds(8.2f);
+        Play.Seconds(9.2f);
         Assert.True(unseen != null);
         Play.Seconds(0.4f);
         Assert.True(unseen == null);
         Assert.True(spike != null);
-        Play.Seconds(10.9f);
+        Play.Seconds(9.9f);
         Assert.True(spike == null);
         Assert.Contains(Play.Named("Flower"), o => !Play.Moved(o.transform.position, spot));
     }

@@ -12,19 +12,29 @@ public class RuleTests
     [Fact]
     public void SpawnerPlacesTheTileOfItsNeighbourPatternAndXWhenNotSurrounded()
     {
-        Play.LoadQuiet();
-        SpawnBuilder builder = Play.Find<SpawnBuilder>();
-        builder.generate = false;
-        builder.levelArray = Grid("11100", "11110", "11010", "00011", "01001");
-        Play.Seconds(3.1f);
+        int[,] grid = Grid("11100", "11110", "11010", "00011", "01001");
         // Edge cells with a T or L pattern look out on nothing, so they get X.
         string[] expected = { "XXXVX", "XXTLI", "XLVIV", "XITLX", "V0XVV" };
-        for (int i = 0; i < 5; i++)
+        // The spawners face the way the builder faces.
+        foreach (float yaw in new[] { 0f, 90f })
         {
-            for (int j = 0; j < 5; j++)
+            Play.LoadQuiet();
+            SpawnBuilder builder = Play.Find<SpawnBuilder>();
+            builder.generate = false;
+            builder.transform.rotation = Quaternion.Euler(0, yaw, 0);
+            builder.levelArray = grid;
+            Play.Seconds(3.1f);
+            for (int i = 0; i < 5; i++)
             {
-                Vector3 cell = new Vector3(j * 25 - 50, 0, 50 - i * 25 - 0.1f);
-                Assert.Equal(expected[i][j].ToString(), Assert.Single(Play.Tiles(), t => !Play.Moved(t.transform.position, cell)).name);
+                for (int j = 0; j < 5; j++)
+                {
+                    Vector3 cell = new Vector3(j * 25 - 50, 0, 50 - i * 25 - 0.1f);
+                    GameObject tile = Assert.Single(Play.Tiles(), t => !Play.Moved(t.transform.position, cell));
+                    Assert.Equal(expected[i][j].ToString(), tile.name);
+                    // A V tile faces its only linked side.
+                    Vector3 ahead = tile.transform.forward;
+                    if (tile.name == "V") Assert.Equal(grid[i, j], grid[i - (int)System.Math.Round(ahead.z), j + (int)System.Math.Round(ahead.x)]);
+                }
             }
         }
     }
@@ -67,6 +77,13 @@ public class RuleTests
         builder.generate = true;
         Engine.Frame();
         Assert.Equal(new int[1, 1], builder.levelArray);
+
+        // No cell can take a second room: generation stops with the seed alone.
+        builder.arraySide = 1;
+        builder.numberOfRooms = 2;
+        builder.generate = true;
+        Assert.True(System.Threading.Tasks.Task.Run(Engine.Frame).Wait(10000));
+        Assert.Equal(new[,] { { 1 } }, builder.levelArray);
     }
 
     [Fact]
@@ -93,6 +110,8 @@ public class RuleTests
         int[] from50 = GlitchHouses(50);
         Assert.Contains(0, from50);
         Assert.Contains(-1, from50);
+        // A spin moves and turns the house; with a stretch as well, all three change.
+        Assert.Contains(3, from50);
     }
 
     // Glitches a hundred copies of a level's house and tells, for each, how many of position,

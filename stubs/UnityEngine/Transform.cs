@@ -56,8 +56,6 @@ namespace UnityEngine
         public Vector3 forward => rotation * Vector3.forward;
         public Vector3 right => rotation * Vector3.right;
 
-        public Vector3 TransformDirection(Vector3 direction) => rotation * direction;
-
         internal Vector3 TransformPoint(Vector3 point) => position + rotation * Scale(lossyScale, point);
 
         Vector3 InverseTransformPoint(Vector3 point)
