@@ -84,7 +84,7 @@ public class House : Glitchable
         {
             // The counter grows by 60 per second, so a stretch lasts stretchTime/60 seconds. For
             // example, force 30 lasts half a second.
-            transform.localScale = Vector3.Lerp(currentScale, glitchScale, (float)currentStretchTime / (float)stretchTime);
+            transform.localScale = Vector3.Lerp(currentScale, glitchScale, currentStretchTime / stretchTime);
             currentStretchTime += Time.deltaTime * 60;
             if (currentStretchTime >= stretchTime) stretch = false;
         }
@@ -94,8 +94,7 @@ public class House : Glitchable
             // Shrinks 5% per frame. A unit scale (sqrMagnitude 3) falls below 0.1 after 34 frames.
             transform.localScale *= 0.95f;
             transform.Rotate(Vector3.up, 10);
-            Vector3 test = transform.localScale;
-            if (test.sqrMagnitude < 0.1f)
+            if (transform.localScale.sqrMagnitude < 0.1f)
             {
                 // The replacement appears where this house stands, and this house is removed in
                 // the same frame.

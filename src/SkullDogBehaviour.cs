@@ -29,7 +29,7 @@ public class SkullDogBehaviour : MonoBehaviour
     void OnDrawGizmosSelected()
     {
         Gizmos.color = Color.cyan;
-        Gizmos.DrawWireSphere(skullPoint.position, (float)mRadius);
+        Gizmos.DrawWireSphere(skullPoint.position, mRadius);
     }
 
     // Start is called before the first frame update
@@ -126,15 +126,13 @@ public class SkullDogBehaviour : MonoBehaviour
         {
             cicleIndex = 0;
         }
-        var point = Vector3.zero;
         // 3.14 is close to pi, so index 9 gives an angle of about 3.14 radians (180 degrees).
         var angle = 20 * cicleIndex * 3.14f / 180;
         if (deClock) 
         {
             angle = -angle;
         }
-        point = center + new Vector3(Mathf.Cos(angle), 0, Mathf.Sin(angle)) * radius;
-        return point;
+        return center + new Vector3(Mathf.Cos(angle), 0, Mathf.Sin(angle)) * radius;
     }
     void GoString(Vector3 center, int radius)
     {
@@ -166,14 +164,12 @@ public class SkullDogBehaviour : MonoBehaviour
         {
             cicleIndex = 0;
         }
-        var point = Vector3.zero;
         var angle = 20 * cicleIndex * 3.14f / 180;
         if (deClock)
         {
             angle = -angle;
         }
-        point = center + new Vector3(Mathf.Cos(angle), 0, Mathf.Sin(angle)) * radius;
-        return point;
+        return center + new Vector3(Mathf.Cos(angle), 0, Mathf.Sin(angle)) * radius;
     }
     void GoRand(Vector3 center, int radius)
     {
@@ -187,11 +183,9 @@ public class SkullDogBehaviour : MonoBehaviour
     }
     Vector3 RandNextPoint(Vector3 center, int radius, bool deClock = false)
     {
-        var point = Vector3.zero;
         // The int Range excludes its maximum, so points fall in a square from -radius to radius-1
         // on each axis, not a disc.
-        point = center + new Vector3(Random.Range((int)-radius, (int)radius), 0, Random.Range((int)-radius, (int)radius));
-        return point;
+        return center + new Vector3(Random.Range(-radius, radius), 0, Random.Range(-radius, radius));
     }
     void SpyralRadius()
     {

@@ -63,7 +63,7 @@ public class SpawnBuilder : MonoBehaviour
                 // Column j maps to +x and row i to -z, centred on this transform. With side 15 and
                 // step 25, cell (0,0) lands at (-175, 0, 174.9) and the centre cell at (0, 0,
                 // -0.1).
-                if (array[i, j] == valueIndex) Create(spawnersIndex, new Vector3((float)j * step, 0, -(float)i * step) + (transform.position - new Vector3((int)(array.GetLength(1) / 2) * step, 0, (-(int)(array.GetLength(0) / 2) * step) + 0.1f)));
+                if (array[i, j] == valueIndex) Create(spawnersIndex, new Vector3(j * step, 0, -i * step) + (transform.position - new Vector3(array.GetLength(1) / 2 * step, 0, (-(array.GetLength(0) / 2) * step) + 0.1f)));
             }
         }
     }
@@ -94,7 +94,6 @@ public class SpawnBuilder : MonoBehaviour
 
         int[,] array = new int[arrSide, arrSide];
         int roomCount = 1;
-        bool isError = false;
         // The centre is seeded first. Side 15 seeds (7,7).
         array[arrSide / 2, arrSide / 2] = gValue;
         int errorCount = 0;
@@ -162,7 +161,7 @@ public class SpawnBuilder : MonoBehaviour
     {
         try
         {
-            int temp = array[index0, index1];
+            _ = array[index0, index1];
         }
         catch (System.IndexOutOfRangeException)
         {
