@@ -21,7 +21,7 @@ public class SkullDogBehaviour : MonoBehaviour
     bool spyral;
     public GameObject[] guns;
     GameObject player;
-    Manager Manager;
+    Manager manager;
     int currentBehaviour;
     int currentFacaviour = 0;
     public bool a = false;
@@ -44,7 +44,7 @@ public class SkullDogBehaviour : MonoBehaviour
         // after turnTimer seconds.
         curTurnTime = turnTimer;
         endPoint = CicleNextPoint(skullPoint.position, mRadius, false);
-        Manager = GameObject.Find("GameManager").GetComponent<Manager>();
+        manager = GameObject.Find("GameManager").GetComponent<Manager>();
         // Pushes the manager's glitch value to every gun every 3 seconds, starting at once.
         InvokeRepeating(nameof(SetGlich), 0, 3);
     }
@@ -52,7 +52,7 @@ public class SkullDogBehaviour : MonoBehaviour
     {
         for (int i = 0; i < guns.Length; i++)
         {
-            guns[i].GetComponent<GBulletGun>().SetGlitch(Manager.glich);
+            guns[i].GetComponent<GBulletGun>().SetGlitch(manager.glich);
         }
     }
     void StopShooting()

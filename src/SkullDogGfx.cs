@@ -5,7 +5,7 @@ public class SkullDogGfx : MonoBehaviour
     public GameObject head;
     public GameObject jaw;
     public GameObject eye1, eye2;
-    Vector3 v = Vector3.zero;
+    Vector3 gazeDirection = Vector3.zero;
     float range;
     float time;
 
@@ -29,7 +29,7 @@ public class SkullDogGfx : MonoBehaviour
     {
         // New random gaze direction, loosely around the current forward, every 3 seconds; the eyes
         // ease toward it each frame.
-        v = new Vector3(Random.Range(-0.5f, 0.5f), Random.Range(-0.5f, 0.5f), Random.Range(-0.5f, 0.5f)) + transform.forward;
+        gazeDirection = new Vector3(Random.Range(-0.5f, 0.5f), Random.Range(-0.5f, 0.5f), Random.Range(-0.5f, 0.5f)) + transform.forward;
     }
     // Start is called before the first frame update
     void Start()
@@ -44,7 +44,7 @@ public class SkullDogGfx : MonoBehaviour
     void Update()
     {
             SlowMotion();
-            eye1.transform.rotation = Quaternion.Lerp(Quaternion.LookRotation(eye1.transform.forward), Quaternion.LookRotation(v), .1f);
-            eye2.transform.rotation = Quaternion.Lerp(Quaternion.LookRotation(eye2.transform.forward), Quaternion.LookRotation(v), .1f);
+            eye1.transform.rotation = Quaternion.Lerp(Quaternion.LookRotation(eye1.transform.forward), Quaternion.LookRotation(gazeDirection), .1f);
+            eye2.transform.rotation = Quaternion.Lerp(Quaternion.LookRotation(eye2.transform.forward), Quaternion.LookRotation(gazeDirection), .1f);
     }
 }

@@ -27,18 +27,18 @@ public class StamGun : MonoBehaviour
     {
         curSteam = maxSteam;
     }
-    void Shot(int a)
+    void Shot(int direction)
     {
         if (isReady())
         {
-            // a is 1 or -1 and picks the direction along forward; upper adds a fixed lift.
-            fpsController.GetKnockback(a * transform.forward + new Vector3(0, upper, 0), force);
+            // direction is 1 or -1 and picks the way along forward; upper adds a fixed lift.
+            fpsController.GetKnockback(direction * transform.forward + new Vector3(0, upper, 0), force);
             // curTime is the cooldown between shots; curReloadTime holds off refilling after each
             // shot.
             curTime = deltaTime;
             curSteam -= shotPrice;
             curReloadTime = startReloadTime;
-            if (a == 1)
+            if (direction == 1)
             {
                 for (int i = 0; i < fog1.Length; i++)
                 {
@@ -47,7 +47,7 @@ public class StamGun : MonoBehaviour
                 StamAnimator.Acselerate(true);
                 FindObjectOfType<AudioManager>().Play("Pff");
             }
-            if (a == -1)
+            if (direction == -1)
             {
                 StamAnimator.Acselerate(false);
                 FindObjectOfType<AudioManager>().Play("Pff");
@@ -59,9 +59,9 @@ public class StamGun : MonoBehaviour
         }
         else
         { 
-            if (a == 1)
+            if (direction == 1)
                 StamAnimator.Try(true);
-            if (a == -1)
+            if (direction == -1)
                 StamAnimator.Try(false);
         }
     }
